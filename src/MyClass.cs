@@ -15,7 +15,7 @@ namespace TestHarness
         {
             // Reading the property here requires the connection-string singleton to be initialised
             // before any MyClass is constructed.
-            var x = PWConnString;
+            _ = PWConnString;
         }
     }
 }
